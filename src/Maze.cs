@@ -96,6 +96,7 @@ public class Maze : MonoBehaviour
     {
         IntVector2 randomCoordinates = RandomCoordinates;
         activeCells.Add(GetCell(randomCoordinates));
+        GetCell(randomCoordinates).isVisited = true;
     }
 
     private void DoNextGenerationStep(List<MazeCell> activeCells)

@@ -1,0 +1,4 @@
+public enum DoorStateEnum
+{
+    RightColor, WrongColor, Locked
+}
