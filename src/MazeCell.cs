@@ -101,7 +101,7 @@ public class MazeCell : MonoBehaviour
     }
     public void ApplyType()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = transform.childCount - 1; i >= 0; i--)
         {
             DestroyImmediate(transform.GetChild(i).gameObject);
         }

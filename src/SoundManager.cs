@@ -118,6 +118,9 @@ public class SoundManager : MonoBehaviour
         //Set the clip of the steps source to the randomly chosen clip.
         StepsSource.clip = clips[randomIndex];
 
+        //Set the pitch of the steps source to the randomly chosen pitch.
+        StepsSource.pitch = randomPitch;
+
         //Play the clip.
         StepsSource.PlayOneShot(clips[randomIndex]);
     }

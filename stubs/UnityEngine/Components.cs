@@ -93,6 +93,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
+        public float pitch = 1f;
         float playingUntil;
 
         public bool isPlaying => Time.time < playingUntil;
