@@ -201,7 +201,7 @@ public class Cube : MonoBehaviour
 		float length = 1;
 		float t = 0;
 		int framesPerSecond = 60; //my desired smoothness
-		float frameTime = (float)1f / framesPerSecond;
+		float frameTime = 1f / framesPerSecond;
 		float textAlpha = textEnergy.color.a;
 
 		SpriteRenderer energySprite = energyProgressBar.GetComponent<SpriteRenderer>();
@@ -245,7 +245,7 @@ public class Cube : MonoBehaviour
 		float length = 0.5f;
 		float t = 0;
 		int framesPerSecond = 60; //my desired smoothness
-		float frameTime = (float)1f / framesPerSecond;
+		float frameTime = 1f / framesPerSecond;
 		Color col = textEnergy.color;
 		float startAlpha = (isVisible) ? 0 : 1;
 		float endAlpha = (isVisible) ? 1 : 0;

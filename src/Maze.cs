@@ -161,7 +161,7 @@ public class Maze : MonoBehaviour
 
     public MazeCell CreateCell(IntVector2 coordinates, MazeCell.CellType cellType, CellColorEnum cellColor)
     {
-        MazeCell newCell = Instantiate(cellPrefab) as MazeCell;
+        MazeCell newCell = Instantiate(cellPrefab);
         newCell.name = "MazeCell " + coordinates.x + ", " + coordinates.z;
         newCell.transform.parent = transform;
         newCell.coordinates = coordinates;

@@ -111,25 +111,25 @@ public class MazeCell : MonoBehaviour
         {
             // Door types take rotationY; the other types are placed unrotated.
             case CellType.GreatDoorWithExit:
-                wallObject = Instantiate(greatDoorWithExitPrefab, transform.position, Quaternion.Euler(0, rotationY, 0)) as GameObject;
+                wallObject = Instantiate(greatDoorWithExitPrefab, transform.position, Quaternion.Euler(0, rotationY, 0));
                 break;
             case CellType.DoorWithExit:
-                wallObject = Instantiate(doorWithExitPrefab, transform.position, Quaternion.Euler(0, rotationY, 0)) as GameObject;
+                wallObject = Instantiate(doorWithExitPrefab, transform.position, Quaternion.Euler(0, rotationY, 0));
                 break;
             case CellType.Illuminator:
-                wallObject = Instantiate(illuminatorPrefab, transform.position, Quaternion.identity) as GameObject;
+                wallObject = Instantiate(illuminatorPrefab, transform.position, Quaternion.identity);
                 break;
             case CellType.Battery:
-                wallObject = Instantiate(batteryPrefab, transform.position, Quaternion.identity) as GameObject;
+                wallObject = Instantiate(batteryPrefab, transform.position, Quaternion.identity);
                 break;
             case CellType.Door:
-                wallObject = Instantiate(doorPrefab, transform.position, Quaternion.Euler(0, rotationY, 0)) as GameObject;
+                wallObject = Instantiate(doorPrefab, transform.position, Quaternion.Euler(0, rotationY, 0));
                 break;
             case CellType.Exit:
-                wallObject = Instantiate(exitPrefab, transform.position, Quaternion.identity) as GameObject;
+                wallObject = Instantiate(exitPrefab, transform.position, Quaternion.identity);
                 break;
             case CellType.Wall:
-                wallObject = Instantiate(wallPrefab, transform.position, Quaternion.identity) as GameObject;
+                wallObject = Instantiate(wallPrefab, transform.position, Quaternion.identity);
                 break;
         }
         // Empty has no prefab, so no child is attached.
