@@ -97,8 +97,8 @@ public class Cube : MonoBehaviour
 				float intensity = lightTransition.Evaluate(charge);
 				cubeLight.intensity = intensity;
 				chandelier.ChangeIntensity(intensity);
-				// Dividing by 4 maps the 0 to 4 light intensity onto the 0 to 1 shader charge.
-				material.SetFloat("_Charge", intensity / 4f);
+				// Dividing by lightMaxIntensity maps the light intensity onto the 0 to 1 shader charge.
+				material.SetFloat("_Charge", intensity / lightMaxIntensity);
 			}
 		}
 
