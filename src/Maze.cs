@@ -29,9 +29,9 @@ public class Maze : MonoBehaviour
     /// </summary>
     public void UpdateCellsArray()
     {
-        MazeCell[] intVect = this.GetComponentsInChildren<MazeCell>();
+        MazeCell[] childCells = this.GetComponentsInChildren<MazeCell>();
         int maxX = 0, maxZ = 0;
-        foreach (MazeCell i in intVect)
+        foreach (MazeCell i in childCells)
         {
             if (i.coordinates.x > maxX)
             {
@@ -43,7 +43,7 @@ public class Maze : MonoBehaviour
             }
         }
         MazeCell[,] arr = new MazeCell[maxX + 1, maxZ + 1];
-        foreach (MazeCell i in intVect)
+        foreach (MazeCell i in childCells)
         {
             arr[i.coordinates.x, i.coordinates.z] = i;
         }
@@ -120,7 +120,7 @@ public class Maze : MonoBehaviour
 
         if (ContainsCoordinates(neighborCoordinates) && !GetCell(neighborCoordinates).isVisited)
         {
-            BrakeTheWall(wallToBreakCoordinates);
+            BreakTheWall(wallToBreakCoordinates);
             MazeCell neighbor = GetCell(neighborCoordinates);
             activeCells.Add(neighbor);
             neighbor.isVisited = true;
@@ -183,12 +183,12 @@ public class Maze : MonoBehaviour
     {
         if (cell != null)
         {
-            IntVector2 curentCellCoordinates = cell.coordinates;
+            IntVector2 currentCellCoordinates = cell.coordinates;
             MazeCell[] neighbors = new MazeCell[4];
-            neighbors[0] = GetCell(curentCellCoordinates + MazeDirections.ToIntVector2(MazeDirection.North) * 2);
-            neighbors[1] = GetCell(curentCellCoordinates + MazeDirections.ToIntVector2(MazeDirection.East) * 2);
-            neighbors[2] = GetCell(curentCellCoordinates + MazeDirections.ToIntVector2(MazeDirection.South) * 2);
-            neighbors[3] = GetCell(curentCellCoordinates + MazeDirections.ToIntVector2(MazeDirection.West) * 2);
+            neighbors[0] = GetCell(currentCellCoordinates + MazeDirections.ToIntVector2(MazeDirection.North) * 2);
+            neighbors[1] = GetCell(currentCellCoordinates + MazeDirections.ToIntVector2(MazeDirection.East) * 2);
+            neighbors[2] = GetCell(currentCellCoordinates + MazeDirections.ToIntVector2(MazeDirection.South) * 2);
+            neighbors[3] = GetCell(currentCellCoordinates + MazeDirections.ToIntVector2(MazeDirection.West) * 2);
             cell.SetNeighbors(neighbors);
         }
     }
@@ -196,7 +196,7 @@ public class Maze : MonoBehaviour
     /// <summary>
     /// Turns the wall cell between two rooms into an empty passage.
     /// </summary>
-    private void BrakeTheWall(IntVector2 coordinates)
+    private void BreakTheWall(IntVector2 coordinates)
     {
         MazeCell cell = GetCell(coordinates);
         if (cell != null)

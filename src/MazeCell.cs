@@ -59,15 +59,15 @@ public class MazeCell : MonoBehaviour
     {
         get
         {
-            int initalizedDirection = 0;
+            int randomDirection = 0;
             while (true)
             {
-                initalizedDirection = Random.Range(0, 4);
+                randomDirection = Random.Range(0, 4);
                 for (int i = 0; i < 4; i++)
                 {
-                    if (neighbors[initalizedDirection] != null && !neighbors[initalizedDirection].isVisited)
+                    if (neighbors[randomDirection] != null && !neighbors[randomDirection].isVisited)
                     {
-                        return (MazeDirection)initalizedDirection;
+                        return (MazeDirection)randomDirection;
                     }
                 }
             }
